@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Goal1 : MonoBehaviour {
+
+	/// <summary>
+	/// Same as Goal but scores through Setup1, the two-player scene's scorekeeper.
+	/// </summary>
+	void OnTriggerEnter2D(Collider2D col) {
+
+		if(col.name == "Ball"){
+			string name = transform.name;
+			Setup1.Score(name);
+			col.gameObject.SendMessage("resetBall");
+		}
+	}
+}
