@@ -97,6 +97,7 @@ public class Host
 			cpu.rbBall = rb;
 		}
 		// Setup and Setup1 have the same fields and no common type.
+		var goal = twoPlayers ? typeof(Goal1) : typeof(Goal);
 		dynamic setup = Add("Setup").AddComponent(twoPlayers ? typeof(Setup1) : typeof(Setup));
 		setup.mainCam = cam;
 		setup.click = Sound("Click");
@@ -104,8 +105,8 @@ public class Host
 		setup.lose = Sound("Lose");
 		setup.topWall = Wall("TWall", null);
 		setup.botWall = Wall("BWall", null);
-		setup.leftWall = Wall("LWall", twoPlayers ? typeof(Goal1) : typeof(Goal));
-		setup.rightWall = Wall("RWall", twoPlayers ? typeof(Goal1) : typeof(Goal));
+		setup.leftWall = Wall("LWall", goal);
+		setup.rightWall = Wall("RWall", goal);
 		setup.P1 = p1.transform;
 		setup.P2 = p2.transform;
 		setup.Ball = ball.transform;

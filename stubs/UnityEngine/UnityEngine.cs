@@ -54,7 +54,7 @@ namespace UnityEngine
 		{
 			foreach (var script in components.OfType<MonoBehaviour>().ToList())
 			{
-				var method = script.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				var method = script.Method(methodName);
 				method?.Invoke(script, method.GetParameters().Length == 0 ? null : new[] { value });
 			}
 		}
@@ -176,11 +176,9 @@ namespace UnityEngine
 	{
 		readonly List<(IEnumerator routine, float due)> waiting = new List<(IEnumerator, float)>();
 
-		public void StartCoroutine(string methodName)
-		{
-			var method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			Step((IEnumerator)method.Invoke(this, null));
-		}
+		internal MethodInfo Method(string name) => GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+		public void StartCoroutine(string methodName) => Step((IEnumerator)Method(methodName).Invoke(this, null));
 
 		void Step(IEnumerator routine)
 		{
