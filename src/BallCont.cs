@@ -8,7 +8,7 @@ using System.Collections;
 public class BallCont : MonoBehaviour 
 {
 	
-	private float w = UnityEngine.Screen.width;
+	private float w;
     public Rigidbody2D rb2D;
 	public float vx;
 	public float vy;
@@ -20,6 +20,7 @@ public class BallCont : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
+		w = UnityEngine.Screen.width;
 		// Centres the ball horizontally on the screen at world y 0 before the first serve.
 		rb2D.position = new Vector3(mainCam.ScreenToWorldPoint(new Vector3(w/2, 0.0f, 0.0f)).x, 0.0f, 0.0f);
 		StartCoroutine("MyMethod");
