@@ -23,37 +23,37 @@ public class BallCont : MonoBehaviour
 		w = UnityEngine.Screen.width;
 		// Centres the ball horizontally on the screen at world y 0 before the first serve.
 		rb2D.position = new Vector3(mainCam.ScreenToWorldPoint(new Vector3(w/2, 0.0f, 0.0f)).x, 0.0f, 0.0f);
-		StartCoroutine("MyMethod");
+		StartCoroutine("FirstServe");
 	}
 	
 	/// <summary>
 	/// First serve waits two seconds; the coroutine is started by name, so renaming it breaks the
 	/// call.
 	/// </summary>
-	IEnumerator MyMethod()
+	IEnumerator FirstServe()
 	{
 		yield return new WaitForSeconds(2);
-		Ball();
+		Serve();
 		
 	}
 	/// <summary>
 	/// Re-serve after a goal waits one second; also started by name from resetBall.
 	/// </summary>
-	IEnumerator MyMethod2()
+	IEnumerator ServeAfterGoal()
 	{
 		yield return new WaitForSeconds(1);
-		Ball();
+		Serve();
 		
 	}
-	void Ball()
+	void Serve()
 	{
-		// Random.Range with ints excludes the upper bound, so up is 0 or 1 and each side is served
+		// Random.Range with ints excludes the upper bound, so right is 0 or 1 and each side is served
 		// half the time.
-		int up = Random.Range(0,2);
+		int right = Random.Range(0,2);
 		rb2D = GetComponent<Rigidbody2D>();
 		rb2D.velocity = new Vector2(-vx, vy);
 		//velocity is left and up
-		if(up == 1)
+		if(right == 1)
 			rb2D.velocity = new Vector2(vx, vy);
 		//velocity is right and up
 
@@ -65,7 +65,7 @@ public class BallCont : MonoBehaviour
 	{
 		rb2D.velocity = new Vector2(0.0f, 0.0f);
 		transform.position = new Vector2(0.0f, 0.0f);
-		StartCoroutine("MyMethod2");
+		StartCoroutine("ServeAfterGoal");
 
 	}
 
