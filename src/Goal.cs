@@ -9,8 +9,7 @@ public class Goal : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D col) {
 
 		if(col.name == "Ball"){
-			string name = transform.name;
-			Setup.Score(name);
+			Setup.Score(transform.name);
 			col.gameObject.SendMessage("resetBall");
 		}
 	}

@@ -8,8 +8,7 @@ public class Goal1 : MonoBehaviour {
 	void OnTriggerEnter2D(Collider2D col) {
 
 		if(col.name == "Ball"){
-			string name = transform.name;
-			Setup1.Score(name);
+			Setup1.Score(transform.name);
 			col.gameObject.SendMessage("resetBall");
 		}
 	}
