@@ -138,7 +138,7 @@ public class GameTests
 		foreach (var (y, vx, vy, velocity) in new[] { (0f, 10f, 5f, 10f), (0f, 10f, -5f, -10f), (.3f, 10f, 0f, 0f), (0f, -10f, 5f, 0f), (0f, -10f, -5f, 0f) })
 		{
 			Throw(0, y, vx, vy);
-			host.Run(0.02f);
+			host.Run(Host.Step);
 			Assert.Equal(velocity, Body("P2").velocity.y);
 		}
 	}
